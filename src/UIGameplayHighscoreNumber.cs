@@ -1,0 +1,57 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class UIGameplayHighscoreNumber : MonoBehaviour
+{
+	public Color invictus;
+	public Color loser;
+	private UILabel lb;
+	private int dif;
+	private bool isInvictus;
+	private void Awake()
+	{
+		lb = GetComponent<UILabel>() as UILabel;
+	}
+
+	private void OnEnable()
+	{
+		EventManager.InvictusScore += new EventManager.InvictusScoreHandler(invictusScoreHandler);
+		StartCoroutine(initRace());
+	}
+
+	private void OnDisable()
+	{
+		EventManager.InvictusScore -= new EventManager.InvictusScoreHandler(invictusScoreHandler);
+	}
+
+	private void Update()
+	{
+		// Before a record, shows meters left to the best score, rounded up (best 500, run 123.4
+		// gives 377); after it, shows meters run.
+		dif = ((!isInvictus) ? Mathf.CeilToInt((float)Database.LoadHighscore() - GameplayData.TotalMeters) : Mathf.CeilToInt(GameplayData.TotalMeters));
+		if (dif < 0)
+		{
+			dif = 0;
+		}
+		lb.text = dif.ToString();
+	}
+
+	private void invictusScoreHandler(object sender, EventArgs e)
+	{
+		lb.color = invictus;
+		isInvictus = true;
+	}
+
+	private IEnumerator initRace()
+	{
+		// Resets one frame after enabling, and only when SaveMeCount is 0.
+		yield return 0;
+		if (GameplayData.SaveMeCount == 0)
+		{
+			lb.text = Database.LoadHighscore().ToString();
+			lb.color = loser;
+			isInvictus = false;
+		}
+	}
+}

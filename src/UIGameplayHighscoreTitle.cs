@@ -1,0 +1,48 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class UIGameplayHighscoreTitle : MonoBehaviour
+{
+	private UILabel lb;
+	private void Awake()
+	{
+		lb = GetComponent<UILabel>() as UILabel;
+	}
+
+	private void OnEnable()
+	{
+		EventManager.StartRace += new EventManager.StartRaceEventHandler(startRaceHandler);
+		EventManager.InvictusScore += new EventManager.InvictusScoreHandler(invictusScoreHandler);
+		StartCoroutine(initRace());
+	}
+
+	private void OnDisable()
+	{
+		EventManager.StartRace -= new EventManager.StartRaceEventHandler(startRaceHandler);
+		EventManager.InvictusScore -= new EventManager.InvictusScoreHandler(invictusScoreHandler);
+	}
+
+	private void startRaceHandler(object sender, StartRaceEventArgs e)
+	{
+		StartCoroutine(initRace());
+	}
+
+	private void invictusScoreHandler(object sender, EventArgs e)
+	{
+		lb.text = "NEW HIGH SCORE";
+	}
+
+	/// <summary>
+	/// Sets the target caption one frame after enabling or race start, and only when SaveMeCount is
+	/// 0, so a continued run keeps its caption.
+	/// </summary>
+	private IEnumerator initRace()
+	{
+		yield return 0;
+		if (GameplayData.SaveMeCount == 0)
+		{
+			lb.text = "SCORE TO BEAT";
+		}
+	}
+}

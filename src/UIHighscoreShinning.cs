@@ -1,0 +1,29 @@
+using System;
+using UnityEngine;
+
+public class UIHighscoreShinning : MonoBehaviour
+{
+	private UISprite sprite;
+	private TweenScale tween;
+	private float checkpointTime;
+	private void Awake()
+	{
+		sprite = GetComponent<UISprite>() as UISprite;
+		tween = GetComponent<TweenScale>() as TweenScale;
+		// Subscribed in Awake, so the handler still runs while this component is disabled.
+		EventManager.InvictusScore += new EventManager.InvictusScoreHandler(invictusScoreHandler);
+	}
+
+	private void OnEnable()
+	{
+		// Hidden until a new record.
+		sprite.enabled = false;
+	}
+
+	private void invictusScoreHandler(object sender, EventArgs e)
+	{
+		sprite.enabled = true;
+		tween.ResetToBeginning();
+		tween.PlayForward();
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class UINextReward : MonoBehaviour {
+
+	public GameObject obj;
+
+	void Awake(){
+		// referenced Database.RewardXP
+		EventManager.UpdatedXpLevel += updateXpLevelHandler;
+	}
+
+	void OnEnable(){
+		updateLevel();
+	}
+
+	// event UpdatedXpLevel
+	private void updateXpLevelHandler(object sender, System.EventArgs e){
+		updateLevel();
+	}
+	
+	/// <summary>
+	/// Shows obj for a coin or character reward, and hides it when Database.RewardXP has no reward.
+	/// </summary>
+	private void updateLevel(){
+		switch(Database.RewardXP.type){
+			case XPLevel.Reward.Type.Coins:
+				obj.SetActive(true);
+				break;
+			case XPLevel.Reward.Type.Player:
+				obj.SetActive(true);
+				break;
+			case XPLevel.Reward.Type.None:
+				obj.SetActive(false);
+				break;
+		}
+	}
+}
