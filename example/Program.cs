@@ -29,11 +29,12 @@ xpSystem.SetActive(true);
 
 var screens = Enum.GetValues<UIScreen>().ToDictionary(s => s, s => new List<GameObject>());
 var views = new List<(UIScreen screen, string name, Func<string> view)>();
-GameObject Part(UIScreen screen, string name)
+// An inactive GameObject in a group that is shown and hidden together.
+GameObject Part(List<GameObject> group, string name)
 {
-    var part = new GameObject(screen + "/" + name);
+    var part = new GameObject(name);
     part.SetActive(false);
-    screens[screen].Add(part);
+    group.Add(part);
     return part;
 }
 void Show(UIScreen screen, bool shown) => screens[screen].ForEach(part => part.SetActive(shown));
@@ -45,27 +46,28 @@ void Print(UIScreen screen)
 
 foreach (var screen in Enum.GetValues<UIScreen>())
 {
-    var go = Part(screen, "XP");
+    var parts = screens[screen];
+    var go = Part(parts, "XP");
     var xp = go.AddComponent<UILabel>();
     go.AddComponent<UIXP>().uiScreen = screen;
-    go = Part(screen, "Level");
+    go = Part(parts, "Level");
     var level = go.AddComponent<UILabel>();
     go.AddComponent<UILevelXP>().uiScreen = screen;
-    go = Part(screen, "Progress");
+    go = Part(parts, "Progress");
     go.AddComponent<UISprite>();
     go.AddComponent<UIProgressXP>();
     var bar = go.transform;
-    go = Part(screen, "Required");
+    go = Part(parts, "Required");
     var required = go.AddComponent<UILabel>();
     go.AddComponent<UIRequiredXP>();
-    var panel = Part(screen, "RewardPanel");
-    Part(screen, "NextReward").AddComponent<UINextReward>().obj = panel;
-    go = Part(screen, "RewardInfo");
+    var panel = Part(parts, "RewardPanel");
+    Part(parts, "NextReward").AddComponent<UINextReward>().obj = panel;
+    go = Part(parts, "RewardInfo");
     var info = go.AddComponent<UILabel>();
     go.AddComponent<UINextRewardInfo>().uiScreen = screen;
-    var coin = Part(screen, "Coin").AddComponent<UISprite>();
-    var player = Part(screen, "Player").AddComponent<UILabel>();
-    var type = Part(screen, "RewardType").AddComponent<UINextRewardType>();
+    var coin = Part(parts, "Coin").AddComponent<UISprite>();
+    var player = Part(parts, "Player").AddComponent<UILabel>();
+    var type = Part(parts, "RewardType").AddComponent<UINextRewardType>();
     (type.uiScreen, type.spriteCoin, type.labelPlayer) = (screen, coin, player);
     views.Add((screen, "XP", () => xp.text));
     views.Add((screen, "Level", () => level.text));
@@ -77,20 +79,12 @@ foreach (var screen in Enum.GetValues<UIScreen>())
 
 // The race HUD and the save-me screen.
 var hud = new List<GameObject>();
-GameObject HudPart(string name)
-{
-    var part = new GameObject(name);
-    part.SetActive(false);
-    hud.Add(part);
-    return part;
-}
-var go1 = HudPart("HighscoreNumber");
-var number = go1.AddComponent<UILabel>();
-var numberScript = go1.AddComponent<UIGameplayHighscoreNumber>();
+var number = Part(hud, "HighscoreNumber").AddComponent<UILabel>();
+var numberScript = number.gameObject.AddComponent<UIGameplayHighscoreNumber>();
 (numberScript.invictus, numberScript.loser) = (new Color(1, 0.8f, 0), new Color(1, 1, 1));
-var title = HudPart("HighscoreTitle").AddComponent<UILabel>();
+var title = Part(hud, "HighscoreTitle").AddComponent<UILabel>();
 title.gameObject.AddComponent<UIGameplayHighscoreTitle>();
-var shine = HudPart("HighscoreShinning").AddComponent<UISprite>();
+var shine = Part(hud, "HighscoreShinning").AddComponent<UISprite>();
 shine.gameObject.AddComponent<TweenScale>().to = new Vector3(1.5f, 1.5f, 1);
 shine.gameObject.AddComponent<UIHighscoreShinning>();
 var saveMe = new GameObject("SaveMe");
