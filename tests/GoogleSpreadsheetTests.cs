@@ -10,21 +10,23 @@ using Xunit;
 
 public class GoogleSpreadsheetTests
 {
-    static string Url()
+    static int FreePort()
     {
         var socket = new TcpListener(IPAddress.Loopback, 0);
         socket.Start();
         var port = ((IPEndPoint)socket.LocalEndpoint).Port;
         socket.Stop();
-        return "http://127.0.0.1:" + port + "/";
+        return port;
     }
 
-    static HttpListener Service(string url)
+    static string Url(int port) => "http://127.0.0.1:" + port + "/";
+
+    static HttpListener Service(int port)
     {
         var data = Directory.CreateTempSubdirectory().FullName;
         Directory.CreateDirectory(Path.Combine(data, "sheet1"));
         File.WriteAllLines(Path.Combine(data, "sheet1", "My Levels.csv"), new[] { "level,reward", "1,Coins", "2,50" });
-        return SheetService.Start(new System.Uri(url).Port, data, "pass word");
+        return SheetService.Start(port, data, "pass word");
     }
 
     // As the game asks: GetInstance, the fields set, GetData, then frames until a callback.
@@ -51,8 +53,8 @@ public class GoogleSpreadsheetTests
     [Fact]
     public void OnlineTheSheetReachesTheCallbackAndIsCached()
     {
-        var url = Url();
-        var service = Service(url);
+        var port = FreePort();
+        var (url, service) = (Url(port), Service(port));
         var rows = "[{\"level\":1,\"reward\":\"Coins\"},{\"level\":2,\"reward\":50}]";
         Assert.Equal(rows, Load("SheetOnline", url, "pass word"));
         Assert.Equal(rows, File.ReadAllText(CacheFile("SheetOnline")));
@@ -62,8 +64,8 @@ public class GoogleSpreadsheetTests
     [Fact]
     public void AFailedRequestFallsBackToTheCacheThenTheResourceThenTheError()
     {
-        var url = Url();
-        var service = Service(url);
+        var port = FreePort();
+        var (url, service) = (Url(port), Service(port));
         var resource = Path.Combine(Directory.CreateDirectory(Path.Combine(System.AppContext.BaseDirectory, "Resources")).FullName, "SheetOffline.bytes");
         File.Delete(resource);
         File.Delete(CacheFile("SheetOffline"));
