@@ -14,6 +14,11 @@ public class UIHighscoreShinning : MonoBehaviour
 		EventManager.InvictusScore += new EventManager.InvictusScoreHandler(invictusScoreHandler);
 	}
 
+	private void OnDestroy()
+	{
+		EventManager.InvictusScore -= new EventManager.InvictusScoreHandler(invictusScoreHandler);
+	}
+
 	private void OnEnable()
 	{
 		// Hidden until a new record.

@@ -10,6 +10,11 @@ public class UILevelXP : MonoBehaviour
 		EventManager.UpdatedXpLevel += new EventManager.UpdatedXpLevelHandler(updateXpLevelHandler);
 	}
 
+	private void OnDestroy()
+	{
+		EventManager.UpdatedXpLevel -= new EventManager.UpdatedXpLevelHandler(updateXpLevelHandler);
+	}
+
 	private void OnEnable()
 	{
 		if (uiScreen != UIScreen.LevelUpXP)

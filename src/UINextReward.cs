@@ -9,6 +9,10 @@ public class UINextReward : MonoBehaviour {
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
 
+	void OnDestroy(){
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+	}
+
 	void OnEnable(){
 		updateLevel();
 	}

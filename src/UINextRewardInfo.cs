@@ -12,6 +12,10 @@ public class UINextRewardInfo : MonoBehaviour {
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
 
+	void OnDestroy(){
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+	}
+
 	void OnEnable(){
 		// Score starts blank and LevelUpXP keeps its text; both get their value only from the
 		// level event.

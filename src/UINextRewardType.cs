@@ -13,6 +13,10 @@ public class UINextRewardType : MonoBehaviour {
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
 
+	void OnDestroy(){
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+	}
+
 	void OnEnable(){
 		// Score starts with both parts hidden, and LevelUpXP keeps its state until the level event
 		// passes the reward just reached.

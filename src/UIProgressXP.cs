@@ -11,6 +11,11 @@ public class UIProgressXP : MonoBehaviour {
 		EventManager.UpdatedXp += updatedXpHandler;
 	}
 
+	void OnDestroy(){
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+		EventManager.UpdatedXp -= updatedXpHandler;
+	}
+
 	void OnEnable(){
 		updateRequiredXP();
 	}

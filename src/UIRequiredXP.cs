@@ -10,6 +10,10 @@ public class UIRequiredXP : MonoBehaviour {
 		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
 
+	void OnDestroy(){
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
+	}
+
 	void OnEnable(){
 		updateRequiredXP();
 	}

@@ -18,6 +18,11 @@ public class UIXP : MonoBehaviour
         updateXp();
     }
 
+    void OnDestroy()
+    {
+        EventManager.UpdatedXp -= updatedXpHandler;
+    }
+
     void OnEnable()
     {        
         if (uiScreen == UIScreen.Score)

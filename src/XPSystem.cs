@@ -76,6 +76,10 @@ public class XPSystem : MonoBehaviour
     void initializeXPLevelsHandler(object sender, InitializeXPLevelsEventArgs e)
     {
         xpLevels = e.LevelList;
+        Database.RequiredXP = getLevelXP(Database.LoadLevelXP() + 1);
+        Database.RewardXP = getLevelReward(Database.LoadLevelXP() + 1);
+        Database.MaxLevelXP = xpLevels.Count - 1;
+        initPlayerLevels();
     }
 
     IEnumerator delayOnUpdateXP(float prevXP, float xp, bool reachedNextLevel, bool reachedMaxLevel = false)

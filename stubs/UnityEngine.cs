@@ -262,7 +262,7 @@ namespace UnityEngine
     }
 
     // A real HTTP GET, started by the constructor.
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task request;
@@ -275,6 +275,9 @@ namespace UnityEngine
         {
             request = Get(url);
         }
+
+        // The response is released as soon as it is read, so nothing is left to free.
+        public void Dispose() { }
 
         async Task Get(string url)
         {

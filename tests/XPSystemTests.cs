@@ -117,8 +117,10 @@ public class XPSystemTests : IDisposable
     public void InitializeXPLevelsReplacesTheLevelList()
     {
         xpSystem = Scene(0, 0);
-        var levels = new List<XPLevel> { Level(0), Level(10, XPLevel.Reward.Type.Coins, 7), Level(20) };
+        var levels = new List<XPLevel> { Level(0), Level(10, XPLevel.Reward.Type.Coins, 7), Level(20, XPLevel.Reward.Type.Player, 0) };
         EventManager.OnInitializeXPLevels(levels);
+        Assert.Equal((10f, 7, 2), (Database.RequiredXP, Database.RewardXP.info, Database.MaxLevelXP));
+        Assert.Equal(new[] { 2, 0, 0 }, Database.UnlockPlayerLevelXP);
         Race(24000);
         DeadEnd();
         Assert.Same(levels, xpSystem.GetComponent<XPSystem>().xpLevels);

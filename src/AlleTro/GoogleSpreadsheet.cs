@@ -167,9 +167,9 @@ namespace AlleTro
         // Support functions
         private IEnumerator GetOnlineDataCoroutine(CallBack callBack, ErrorCallBack errorCallBack)
         {
-            // Only spaces are escaped in the sheet name and password, so "My Sheet" becomes
-            // "My%20Sheet". spreadsheetId is sent unchanged.
-            string connectionString = webServiceUrl + "?ssid=" + spreadsheetId + "&sheet=" + worksheetName.Replace(" ", "%20") + "&pass=" + password.Replace(" ", "%20") + "&action=GetData";
+            // The sheet name and password are escaped, so "My Sheet" becomes "My%20Sheet".
+            // spreadsheetId is sent unchanged.
+            string connectionString = webServiceUrl + "?ssid=" + spreadsheetId + "&sheet=" + Uri.EscapeDataString(worksheetName) + "&pass=" + Uri.EscapeDataString(password) + "&action=GetData";
             WWW www = new WWW(connectionString);
 
             while (!www.isDone)
@@ -222,6 +222,7 @@ namespace AlleTro
                     }
                 }
             }
+            www.Dispose();
         }
 
         private void SaveData(JsonArray data)
