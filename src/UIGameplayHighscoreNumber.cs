@@ -11,25 +11,25 @@ public class UIGameplayHighscoreNumber : MonoBehaviour
 	private bool isInvictus;
 	private void Awake()
 	{
-		lb = GetComponent<UILabel>() as UILabel;
+		lb = GetComponent<UILabel>();
 	}
 
 	private void OnEnable()
 	{
-		EventManager.InvictusScore += new EventManager.InvictusScoreHandler(invictusScoreHandler);
+		EventManager.InvictusScore += invictusScoreHandler;
 		StartCoroutine(initRace());
 	}
 
 	private void OnDisable()
 	{
-		EventManager.InvictusScore -= new EventManager.InvictusScoreHandler(invictusScoreHandler);
+		EventManager.InvictusScore -= invictusScoreHandler;
 	}
 
 	private void Update()
 	{
 		// Before a record, shows meters left to the best score, rounded up (best 500, run 123.4
 		// gives 377); after it, shows meters run.
-		dif = ((!isInvictus) ? Mathf.CeilToInt((float)Database.LoadHighscore() - GameplayData.TotalMeters) : Mathf.CeilToInt(GameplayData.TotalMeters));
+		dif = !isInvictus ? Mathf.CeilToInt(Database.LoadHighscore() - GameplayData.TotalMeters) : Mathf.CeilToInt(GameplayData.TotalMeters);
 		if (dif < 0)
 		{
 			dif = 0;

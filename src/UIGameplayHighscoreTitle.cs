@@ -7,20 +7,20 @@ public class UIGameplayHighscoreTitle : MonoBehaviour
 	private UILabel lb;
 	private void Awake()
 	{
-		lb = GetComponent<UILabel>() as UILabel;
+		lb = GetComponent<UILabel>();
 	}
 
 	private void OnEnable()
 	{
-		EventManager.StartRace += new EventManager.StartRaceEventHandler(startRaceHandler);
-		EventManager.InvictusScore += new EventManager.InvictusScoreHandler(invictusScoreHandler);
+		EventManager.StartRace += startRaceHandler;
+		EventManager.InvictusScore += invictusScoreHandler;
 		StartCoroutine(initRace());
 	}
 
 	private void OnDisable()
 	{
-		EventManager.StartRace -= new EventManager.StartRaceEventHandler(startRaceHandler);
-		EventManager.InvictusScore -= new EventManager.InvictusScoreHandler(invictusScoreHandler);
+		EventManager.StartRace -= startRaceHandler;
+		EventManager.InvictusScore -= invictusScoreHandler;
 	}
 
 	private void startRaceHandler(object sender, StartRaceEventArgs e)

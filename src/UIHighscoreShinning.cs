@@ -8,15 +8,15 @@ public class UIHighscoreShinning : MonoBehaviour
 	private float checkpointTime;
 	private void Awake()
 	{
-		sprite = GetComponent<UISprite>() as UISprite;
-		tween = GetComponent<TweenScale>() as TweenScale;
+		sprite = GetComponent<UISprite>();
+		tween = GetComponent<TweenScale>();
 		// Subscribed in Awake, so the handler still runs while this component is disabled.
-		EventManager.InvictusScore += new EventManager.InvictusScoreHandler(invictusScoreHandler);
+		EventManager.InvictusScore += invictusScoreHandler;
 	}
 
 	private void OnDestroy()
 	{
-		EventManager.InvictusScore -= new EventManager.InvictusScoreHandler(invictusScoreHandler);
+		EventManager.InvictusScore -= invictusScoreHandler;
 	}
 
 	private void OnEnable()

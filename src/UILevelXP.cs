@@ -6,13 +6,13 @@ public class UILevelXP : MonoBehaviour
 	private UILabel label;
 	private void Awake()
 	{
-		label = GetComponent<UILabel>() as UILabel;
-		EventManager.UpdatedXpLevel += new EventManager.UpdatedXpLevelHandler(updateXpLevelHandler);
+		label = GetComponent<UILabel>();
+		EventManager.UpdatedXpLevel += updateXpLevelHandler;
 	}
 
 	private void OnDestroy()
 	{
-		EventManager.UpdatedXpLevel -= new EventManager.UpdatedXpLevelHandler(updateXpLevelHandler);
+		EventManager.UpdatedXpLevel -= updateXpLevelHandler;
 	}
 
 	private void OnEnable()

@@ -90,12 +90,12 @@ public class UIXP : MonoBehaviour
 
     IEnumerator doubleUpdateXp(int prevXP, int currentXP)
     {        
-        coroutine1 = StartCoroutine(lerpUpdateXp(Mathf.CeilToInt(prevXP), Mathf.CeilToInt(Database.RequiredXP), Mathf.CeilToInt((Database.RequiredXP - prevXP) / 20f)));
+        coroutine1 = StartCoroutine(lerpUpdateXp(prevXP, Mathf.CeilToInt(Database.RequiredXP), Mathf.CeilToInt((Database.RequiredXP - prevXP) / 20f)));
         // Waits for the first count to finish before the second one starts.
         yield return coroutine1;
         // currentXP / 20 is integer division, so values under 20 give 0, which lerpUpdateXp raises
         // to 1.
-        coroutine2 = StartCoroutine(lerpUpdateXp(0, Mathf.CeilToInt(currentXP), Mathf.CeilToInt(currentXP / 20)));
+        coroutine2 = StartCoroutine(lerpUpdateXp(0, currentXP, currentXP / 20));
     }
 
     void resetCoroutine()

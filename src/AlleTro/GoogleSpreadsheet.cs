@@ -201,7 +201,7 @@ namespace AlleTro
                         SaveData(jsonData);
                         if (callBack != null)
                         {
-                            callBack((JsonArray)arrayNode);
+                            callBack(jsonData);
                         }
                     }
                     else
