@@ -57,9 +57,7 @@ public class UINextRewardType : MonoBehaviour {
 	}
 
 	private string getPlayerText(int nPlayer){
-		string s = string.Empty; 
-		if(uiScreen == UIScreen.LevelUpXP || uiScreen == UIScreen.Score) s = "NEW CHARACTER" + '\n' + "AVAILABLE!"; else s = "NEW CHARACTER";
-		return s;
+		if(uiScreen == UIScreen.LevelUpXP || uiScreen == UIScreen.Score) return "NEW CHARACTER" + '\n' + "AVAILABLE!"; else return "NEW CHARACTER";
 	}
 
 	private void disable(){

@@ -91,10 +91,9 @@ namespace AlleTro
 
         public JsonArray GetOfflineData()
         {
-            JsonArray data = null;
             // A cached download takes precedence over the bundled resource. Null from both means
             // no usable data.
-            data = GetTempData();
+            JsonArray data = GetTempData();
             if (data == null)
                 data = GetResourcesData();
             return data;
