@@ -6,12 +6,12 @@ public class UIGameplayHighscoreNumber : MonoBehaviour
 {
 	public Color invictus;
 	public Color loser;
-	private UILabel lb;
+	private UILabel label;
 	private int dif;
 	private bool isInvictus;
 	private void Awake()
 	{
-		lb = GetComponent<UILabel>();
+		label = GetComponent<UILabel>();
 	}
 
 	private void OnEnable()
@@ -34,12 +34,12 @@ public class UIGameplayHighscoreNumber : MonoBehaviour
 		{
 			dif = 0;
 		}
-		lb.text = dif.ToString();
+		label.text = dif.ToString();
 	}
 
 	private void invictusScoreHandler(object sender, EventArgs e)
 	{
-		lb.color = invictus;
+		label.color = invictus;
 		isInvictus = true;
 	}
 
@@ -49,8 +49,8 @@ public class UIGameplayHighscoreNumber : MonoBehaviour
 		yield return 0;
 		if (GameplayData.SaveMeCount == 0)
 		{
-			lb.text = Database.LoadHighscore().ToString();
-			lb.color = loser;
+			label.text = Database.LoadHighscore().ToString();
+			label.color = loser;
 			isInvictus = false;
 		}
 	}

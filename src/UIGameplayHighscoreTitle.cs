@@ -4,10 +4,10 @@ using UnityEngine;
 
 public class UIGameplayHighscoreTitle : MonoBehaviour
 {
-	private UILabel lb;
+	private UILabel label;
 	private void Awake()
 	{
-		lb = GetComponent<UILabel>();
+		label = GetComponent<UILabel>();
 	}
 
 	private void OnEnable()
@@ -30,7 +30,7 @@ public class UIGameplayHighscoreTitle : MonoBehaviour
 
 	private void invictusScoreHandler(object sender, EventArgs e)
 	{
-		lb.text = "NEW HIGH SCORE";
+		label.text = "NEW HIGH SCORE";
 	}
 
 	/// <summary>
@@ -42,7 +42,7 @@ public class UIGameplayHighscoreTitle : MonoBehaviour
 		yield return 0;
 		if (GameplayData.SaveMeCount == 0)
 		{
-			lb.text = "SCORE TO BEAT";
+			label.text = "SCORE TO BEAT";
 		}
 	}
 }

@@ -14,18 +14,18 @@ public class UINextReward : MonoBehaviour {
 	}
 
 	void OnEnable(){
-		updateLevel();
+		updateReward();
 	}
 
 	// event UpdatedXpLevel
 	private void updateXpLevelHandler(object sender, System.EventArgs e){
-		updateLevel();
+		updateReward();
 	}
 	
 	/// <summary>
 	/// Shows obj for a coin or character reward, and hides it when Database.RewardXP has no reward.
 	/// </summary>
-	private void updateLevel(){
+	private void updateReward(){
 		switch(Database.RewardXP.type){
 			case XPLevel.Reward.Type.Coins:
 				obj.SetActive(true);

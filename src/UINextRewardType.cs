@@ -21,7 +21,7 @@ public class UINextRewardType : MonoBehaviour {
 		// Score starts with both parts hidden, and LevelUpXP keeps its state until the level event
 		// passes the reward just reached.
 		if(uiScreen == UIScreen.Score) disable();
-		else if(uiScreen != UIScreen.LevelUpXP) updateLevel(Database.RewardXP);
+		else if(uiScreen != UIScreen.LevelUpXP) updateReward(Database.RewardXP);
 	}
 
 	// event UpdatedXpLevel
@@ -30,13 +30,13 @@ public class UINextRewardType : MonoBehaviour {
 		if(uiScreen == UIScreen.LevelUpXP || uiScreen == UIScreen.Score){
 			// At the max level both parts hide instead of showing e.RewardDone.
 			if(e.LevelDone == Database.MaxLevelXP) disable(); 
-			else updateLevel(e.RewardDone);
+			else updateReward(e.RewardDone);
 		}else{ 
-			updateLevel(Database.RewardXP);
+			updateReward(Database.RewardXP);
 		}
 	}
 
-	private void updateLevel(XPLevel.Reward r){
+	private void updateReward(XPLevel.Reward r){
 		// Each reward type enables at most one of sprite and label, and None hides both.
 		switch(r.type){
 			// referencing others

@@ -43,12 +43,12 @@ namespace AlleTro
                 gso = new GameObject(instanceName);
             }
 
-            GoogleSpreadsheet google_spreadsheets = gso.GetComponent<GoogleSpreadsheet>();
-            if (google_spreadsheets == null)
+            GoogleSpreadsheet googleSpreadsheet = gso.GetComponent<GoogleSpreadsheet>();
+            if (googleSpreadsheet == null)
             {
-                google_spreadsheets = gso.AddComponent<GoogleSpreadsheet>();
+                googleSpreadsheet = gso.AddComponent<GoogleSpreadsheet>();
             }
-            return google_spreadsheets;
+            return googleSpreadsheet;
         }
 
         void Awake()
